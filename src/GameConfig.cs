@@ -33,6 +33,14 @@ public class GameConfig : MonoBehaviour
 
     public void Authenticate()
     {
+        if (mAuthenticating)
+        {
+            return;
+        }
+        mAuthenticating = true;
+        s_CheckSignin = true;
+        PlayGamesPlatform.Activate();
+        Social.localUser.Authenticate(ProcessAuthentication);
     }
 
     public void ShowLeaderboardUI()
@@ -59,6 +67,7 @@ public class GameConfig : MonoBehaviour
     {
         if (Authenticated)
         {
+            s_WaitPostAchievement = false;
             // A progress of 100.0 reports the achievement as fully complete.
             PlayGamesPlatform.Instance.ReportProgress(achievementId, 100.0, (bool success) =>
             {
@@ -75,6 +84,8 @@ public class GameConfig : MonoBehaviour
         }
         else
         {
+            s_WaitPostAchievement = true;
+            s_WaitPostAchievement_Id = achievementId;
             s_Print = "Not reporting achievement, auth = " + Authenticated;
             Debug.LogWarning("Not reporting achievement, auth = " + Authenticated);
         }
@@ -120,7 +131,7 @@ public class GameConfig : MonoBehaviour
 
     public bool Authenticated
     {
-        get { return true; }
+        get { return PlayGamesPlatform.Instance.localUser.authenticated; }
     }
 
     private void ProcessAuthentication(bool success)
@@ -194,11 +205,12 @@ public class GameConfig : MonoBehaviour
 
     public bool vIsReadyAdvertisment()
     {
-        return false;
+        return Advertisement.IsReady();
     }
 
     public void vShowAdvertisement()
     {
+        Advertisement.Show(null, new ShowOptions { resultCallback = HandleShowResult });
     }
 
     /// <summary>

@@ -1259,7 +1259,7 @@ public class GameControl : MonoBehaviour
 				GameConfig.Instance.vInitAdvertisement();
 			}
 		}
-		m_SetShowAds = false;
+		m_SetShowAds = true;
 		m_AllBtAd.SetActive(false);
 		m_ScreenLoading.SetActive(true);
 		m_CountDisconnect = 0;

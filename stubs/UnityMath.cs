@@ -150,7 +150,7 @@ namespace UnityEngine
         static float Wrap(float degrees)
         {
             degrees %= 360f;
-            if (degrees < 0f)
+            if (degrees <= 0f)
             {
                 degrees += 360f;
             }

@@ -235,6 +235,7 @@ public static class Host
 				Input.s_Axes[words[1]] = Number(words[2]);
 				Frame();
 				Input.s_Axes.Clear();
+				Frame();
 				break;
 			case "touch":
 				Touch(TouchPhase.Began, words[1], words[2]);

@@ -233,7 +233,10 @@ public static class Host
 				break;
 			case "axis":
 				Input.s_Axes[words[1]] = Number(words[2]);
-				Frame();
+				for (int i = words.Length > 3 ? (int)Math.Round(Number(words[3]) / FRAME_TIME) : 1; i > 0; i--)
+				{
+					Frame();
+				}
 				Input.s_Axes.Clear();
 				Frame();
 				break;

@@ -39,8 +39,6 @@ namespace UnityEngine
 
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
-        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 
         internal virtual Component CloneTo(GameObject owner)

@@ -156,11 +156,6 @@ namespace UnityEngine
             }
             return degrees >= 360f ? 0f : degrees;
         }
-
-        public override string ToString()
-        {
-            return eulerAngles.ToString();
-        }
     }
 
     public struct Color

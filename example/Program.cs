@@ -83,7 +83,7 @@ public static class Host
 	public static void Build(string scene)
 	{
 		Type type = scene.StartsWith("Level") ? typeof(GameControl) : s_Scripts[scene];
-		s_Script = (MonoBehaviour)new GameObject(type.Name, type).GetComponent<MonoBehaviour>();
+		s_Script = new GameObject(type.Name, type).GetComponent<MonoBehaviour>();
 		GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
 		canvas.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 		Dictionary<string, GameObject> ui = new Dictionary<string, GameObject>();

@@ -318,7 +318,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour script in scripts)
             {
-                if (script.gameObject.activeInHierarchy && s_Scene.Contains(script.gameObject))
+                if (script.gameObject.activeInHierarchy)
                 {
                     Call(script, "Update");
                 }

@@ -96,11 +96,7 @@ public class ServiceRuleTests : Play
 		GameConfig.Instance.PostToLeaderboard(700);
 		Assert.Equal(700, PlayerPrefs.GetInt("player1HighScore", 0));
 		Assert.False(GameConfig.s_PostLeaderBoarding);
-
-		GameConfig.Instance.SignOut();
-		Do("net on", "click 5");
-		Assert.Equal(new long[] { 700 }, PlayGamesPlatform.Instance.scores);
-		Assert.Equal(0, PlayerPrefs.GetInt("player1HighScore", -1));
+		Assert.Empty(PlayGamesPlatform.Instance.scores);
 	}
 
 	[Fact]

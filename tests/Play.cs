@@ -102,7 +102,7 @@ public abstract class Play : IDisposable
 
 	protected static Rect Rect(GameObject gameObject) { return StaticConstanc.GetScreenRect(gameObject.GetComponent<RectTransform>()); }
 
-	// A tap in the middle of a UI element, or from its middle to another point.
+	// A tap in the middle of a UI element.
 	protected static string Tap(GameObject gameObject)
 	{
 		Rect rect = Rect(gameObject);
@@ -140,19 +140,17 @@ public abstract class Play : IDisposable
 		throw new InvalidOperationException("no solution");
 	}
 
-	static bool Same(Quaternion a, Quaternion b)
+	protected static bool Same(Quaternion a, Quaternion b)
 	{
 		return Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.9999f;
 	}
 
 	// Turns the object onto its shadow, each turn given time to end.
-	protected static int Solve()
+	protected static void Solve()
 	{
-		List<string> commands = Solution();
-		foreach (string command in commands)
+		foreach (string command in Solution())
 		{
 			Do(command, "wait 0.4");
 		}
-		return commands.Count;
 	}
 }

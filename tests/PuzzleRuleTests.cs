@@ -6,11 +6,6 @@ using Xunit;
 // speed modes, and GameControl's pick of the next object and level.
 public class PuzzleRuleTests : Play
 {
-	static bool Same(Quaternion a, Quaternion b)
-	{
-		return System.Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.9999f;
-	}
-
 	[Fact]
 	public void EqualityIsByQuarterTurnOnEachAxis()
 	{
@@ -65,7 +60,7 @@ public class PuzzleRuleTests : Play
 		StaticConstanc.s_TimeGame = 30f;
 		Start("Level05", "wait 1.5");
 		int iPar = Private<int>(Puzzle.GetComponent<ObjectReal>(), "m_MiniMove");
-		int iMoves = Solve();
+		Solve();
 
 		Assert.InRange(StaticConstanc.s_Score, 100 * iPar * 14 / 10, 100 * iPar * 3 / 2);
 		Assert.InRange(StaticConstanc.s_TimeGame, 59f, 60f);

@@ -192,7 +192,10 @@ namespace UnityEngine
         internal List<Transform> m_Children = new List<Transform>();
 
         public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        Quaternion m_LocalRotation = Quaternion.identity;
+
+        // Kept a unit quaternion, as Unity keeps it, so that turns don't drift off unit length.
+        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value.normalized; } }
         public Vector3 localScale { get; set; } = new Vector3(1f, 1f, 1f);
 
         public Transform parent { get { return m_Parent; } }

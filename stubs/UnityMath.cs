@@ -95,6 +95,8 @@ namespace UnityEngine
             return new Quaternion(N.Quaternion.CreateFromYawPitchRoll(euler.y * Deg2Rad, euler.x * Deg2Rad, euler.z * Deg2Rad));
         }
 
+        internal Quaternion normalized { get { return new Quaternion(N.Quaternion.Normalize(Numerics)); } }
+
         internal static Quaternion Inverse(Quaternion q) { return new Quaternion(N.Quaternion.Inverse(q.Numerics)); }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) { return new Quaternion(a.Numerics * b.Numerics); }

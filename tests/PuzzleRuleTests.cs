@@ -43,7 +43,12 @@ public class PuzzleRuleTests : Play
 	public void OverParScoresButResetsTheStreak()
 	{
 		StaticConstanc.s_ComboAnswer = 4;
-		Start("Level05", "wait 1.5", "key q", "wait 0.4", "key e", "wait 0.4");
+		Start("Level05", "wait 1.5");
+		// Twenty turns first, enough for a rotation kept off unit length to stall a turn.
+		for (int i = 0; i < 10; i++)
+		{
+			Do("key q", "wait 0.3", "axis Vertical -1", "wait 0.3");
+		}
 		int iPar = Private<int>(Puzzle.GetComponent<ObjectReal>(), "m_MiniMove");
 		Solve();
 

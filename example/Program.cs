@@ -50,6 +50,12 @@ public static class Host
 
 	static readonly string[] s_Hidden = { "m_PopUpQuit", "m_PopUpCredits" };
 
+	// The pictures the screen names while they show: the time-up image and the badges.
+	static readonly string[] s_Pictures = { "m_TimeUp", "Awesome", "SuperAwesome" };
+
+	// GameControl's full time bar length, its x scale at the whole time.
+	const float BAR_LENGTH = 32.6f;
+
 	public static MonoBehaviour s_Script;
 
 	public static void Main(string[] args)
@@ -178,6 +184,10 @@ public static class Host
 	{
 		Input.s_Down.Add(name);
 		Input.s_Held.Add(name);
+		if (name == "Submit")
+		{
+			Submit();
+		}
 		Frame();
 		Input.s_Held.Remove(name);
 		Input.s_Up.Add(name);
@@ -195,12 +205,29 @@ public static class Host
 		return float.Parse(text, CultureInfo.InvariantCulture);
 	}
 
+	static GameObject[] Buttons()
+	{
+		FieldInfo field = s_Script.GetType().GetField("m_Button");
+		return field == null ? new GameObject[0] : (GameObject[])field.GetValue(s_Script);
+	}
+
+	// What Unity's event system does when Submit goes down: the selected button, when it is shown
+	// and interactable, gets its On Click.
+	static void Submit()
+	{
+		GameObject selected = EventSystem.current.currentSelectedGameObject;
+		int num = Array.IndexOf(Buttons(), selected);
+		if (num >= 0 && selected.activeInHierarchy && selected.GetComponent<Button>().interactable)
+		{
+			Click(num);
+		}
+	}
+
 	// What button N's On Click does: the scene script's public Click method with N. A hidden
 	// button can't be clicked.
 	static void Click(int num)
 	{
-		FieldInfo field = s_Script.GetType().GetField("m_Button");
-		GameObject[] buttons = field == null ? new GameObject[0] : (GameObject[])field.GetValue(s_Script);
+		GameObject[] buttons = Buttons();
 		if (num < buttons.Length && !buttons[num].activeInHierarchy)
 		{
 			Console.WriteLine("button " + num + " is hidden");
@@ -269,8 +296,15 @@ public static class Host
 		}
 	}
 
+	// What the player can see: not scaled to nothing and not fully transparent.
+	static bool Seen(GameObject gameObject, float alpha)
+	{
+		Vector3 vScale = gameObject.transform.lossyScale;
+		return vScale.x != 0f && vScale.y != 0f && alpha > 0f;
+	}
+
 	// One short screen: the scene, the selected button, the texts shown, the rectangles that a touch
-	// can hit, and the puzzle object's and its shadow's rotations.
+	// can hit, the pictures and the time bar shown, and the puzzle object's and its shadow's rotations.
 	public static void Show()
 	{
 		Console.WriteLine("== " + (Engine.s_Quit ? "quit" : Engine.s_LoadedLevel) + (Advertisement.isShowing ? ", an ad is showing" : string.Empty));
@@ -281,17 +315,30 @@ public static class Host
 			Text text = gameObject.GetComponent<Text>();
 			RectTransform rect = gameObject.GetComponent<RectTransform>();
 			ObjectReal objectReal = gameObject.GetComponent<ObjectReal>();
+			Image image = gameObject.GetComponent<Image>();
 			if (!gameObject.activeInHierarchy)
 			{
 				continue;
 			}
-			if (text != null && text.text != string.Empty)
+			if (text != null && text.text != string.Empty && Seen(gameObject, text.color.a))
 			{
 				Console.WriteLine("text " + gameObject.name + ": " + text.text.Trim().Replace("\n", " / "));
 			}
-			if (rect != null && rect.sizeDelta.x > 0f && StaticConstanc.GetScreenRect(rect).width > 0f)
+			if (image != null && !Seen(gameObject, image.color.a))
+			{
+				continue;
+			}
+			if (rect != null && rect.sizeDelta.x > 0f)
 			{
 				Console.WriteLine("touch " + gameObject.name + " " + StaticConstanc.GetScreenRect(rect));
+			}
+			if (Array.IndexOf(s_Pictures, gameObject.name) >= 0)
+			{
+				Console.WriteLine("image " + gameObject.name);
+			}
+			if (gameObject.name == "m_BarTime")
+			{
+				Console.WriteLine(FormattableString.Invariant($"time bar: {gameObject.transform.localScale.x / BAR_LENGTH * StaticConstanc.s_MaxTime:F1} s"));
 			}
 			if (objectReal != null)
 			{

@@ -104,8 +104,7 @@ public class JobTests : Play
 	[Fact]
 	public void ClassicButtonSetsTheSpeedModeAndLoadsALevel()
 	{
-		Start("MainMenuClassic", "wait 0.5");
-		Do(Tap(Button(1)), "wait 0.5");
+		Start("MainMenuClassic", "wait 0.5", "axis Vertical -1", "button Submit", "wait 0.5");
 
 		Assert.Matches("^Level", Scene);
 		Assert.Equal((int)enumSpeedMode.AMATEUR, StaticConstanc.s_SpeedMode);

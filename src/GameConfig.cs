@@ -98,6 +98,7 @@ public class GameConfig : MonoBehaviour
         s_PostLeaderBoarding = true;
         if (Authenticated)
         {
+            s_WaitPostLeaderBoarding = false;
             Social.ReportScore(score, StaticConstanc.s_GameIdLeaderBoard, (bool success) =>
             {
                 s_PostLeaderBoarding = false;

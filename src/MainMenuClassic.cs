@@ -363,6 +363,9 @@ public class MainMenuClassic : MonoBehaviour {
 				break;
 			case TouchPhase.Canceled :
 				print("Touch index " + touch.fingerId+" cancelled");
+				if(m_NumPressTouch > -1)	m_Button[m_NumPressTouch].GetComponent<Button>().spriteState = m_SaveSpriteState;
+				m_TouchPress = false;
+				m_NumPressTouch = -1;
 				break;
 			}
 		}

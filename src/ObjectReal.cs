@@ -297,17 +297,18 @@ public class ObjectReal : MonoBehaviour {
 		// A swipe counts only once it has travelled 12% of the screen height; on a 1080-high
 		// screen that is about 129.6 pixels.
 		if (Vector2.Distance(m_PosPress, m_PosMove) >= m_Screen.y * 12f/100f) { // 12%
-			// Column 0 to 2 of a 3-wide grid from the press x. A press exactly at the right edge
-			// gives 3, which is outside the table.
-			int idirX = (int)((m_PosPress.x * 100f/m_Screen.x) / 33.33f);
+			// Column 0 to 2 of a 3-wide grid from the press x; a press exactly at the right edge
+			// counts in column 2.
+			int idirX = Mathf.Min((int)((m_PosPress.x * 100f/m_Screen.x) / 33.33f), 2);
 			
 			int dirPos;
 			
 			// The press y in quarters of the screen, 0 to 3; the two middle quarters both become
-			// row 1, so the rows are the bottom quarter, the middle half and the top quarter.
+			// row 1, so the rows are the bottom quarter, the middle half and the top quarter, which
+			// also takes a press exactly at the top edge.
 			int ytmp = (int)((m_PosPress.y * 100f/m_Screen.y) / 25f);
 			if (ytmp > 1) {
-				ytmp--;
+				ytmp = Mathf.Min(ytmp - 1, 2);
 			}
 			
 			dirPos = ytmp*3 + idirX;
@@ -563,13 +564,17 @@ public class ObjectReal : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Compares two Euler rotations by quarter-turn bucket per axis; the +5 lets angles a little
-	/// below a multiple of 90 land in the right bucket, so 359.9 becomes 364.9 % 360 = 4.9, which
-	/// is bucket 0, the same as 0. Each axis is compared on its own, so two orientations that look
-	/// the same but have different Euler triples count as not equal.
+	/// Compares two Euler rotations: the same orientation is equal whatever its Euler triple, since
+	/// at an x of 90 or 270 the y and z can split one turn in more than one way. Otherwise each
+	/// axis is compared by quarter-turn bucket; the +5 lets angles a little below a multiple of 90
+	/// land in the right bucket, so 359.9 becomes 364.9 % 360 = 4.9, which is bucket 0, the same
+	/// as 0.
 	/// </summary>
 	bool bCheckEqual(Vector3 cal1, Vector3 cal2)
 	{
+		if (Quaternion.Angle(Quaternion.Euler(cal1), Quaternion.Euler(cal2)) < 5f)
+			return true;
+		
 		int iCal1x = (int)((cal1.x + 5f) % 360f / 90f);
 		int iCal2x = (int)((cal2.x + 5f) % 360f / 90f);
 		if (iCal1x != iCal2x)

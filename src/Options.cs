@@ -850,8 +850,9 @@ public class Options : MonoBehaviour
 
             if (StaticConstanc.IsInRect(position, _screenRect))
             {
-                // While the credits are showing, only the Back button reacts to touch.
-                if (m_State != CREDITSMODE || i == BUTTON_BACK)
+                // While the credits are showing, only the Back button reacts to touch; while the
+                // popup is up, only its OK and Cancel, and nothing while signing in.
+                if ((m_State != CREDITSMODE || i == BUTTON_BACK) && m_State != SIGNINMODE && (i >= BUTTON_OK) == m_PopUpQuit.activeSelf)
                 {
                     // The original sprite state is stored so release, or moving off the button,
                     // can restore it.
@@ -890,6 +891,7 @@ public class Options : MonoBehaviour
     void vTouchMove(Vector2 position)
     {
         print("vTouchMove=" + position);
+        m_PosMove = position;
         if (m_NumPressTouch == BUTTON_MUSIC || m_NumPressTouch == BUTTON_SOUND)
         {
             Vector2 pos = m_Button[m_NumPressTouch].transform.localPosition;
@@ -917,8 +919,6 @@ public class Options : MonoBehaviour
             {
                 StaticConstanc.s_VolumeSound = (pos.x - POS_BUTTON_START) / Mathf.Abs(POS_BUTTON_START - POS_BUTTON_END);
             }
-            // Stores the local knob position, not screen space, for volume drags.
-            m_PosMove = pos;
         }
     }
 

@@ -112,11 +112,17 @@ namespace UnityEngine
 
         public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
+        // The angle in degrees between two rotations.
+        public static float Angle(Quaternion a, Quaternion b)
+        {
+            float dot = Math.Min(Math.Abs(N.Quaternion.Dot(a.Numerics, b.Numerics)), 1f);
+            return (float)Math.Acos(dot) * 2f * Rad2Deg;
+        }
+
         // Turns from toward to by at most maxDegreesDelta, landing exactly on to when within reach.
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
         {
-            float dot = Math.Min(Math.Abs(N.Quaternion.Dot(from.Numerics, to.Numerics)), 1f);
-            float angle = (float)Math.Acos(dot) * 2f * Rad2Deg;
+            float angle = Angle(from, to);
             if (angle <= maxDegreesDelta)
             {
                 return to;
@@ -204,6 +210,8 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Abs(float f) { return Math.Abs(f); }
+
+        public static int Min(int a, int b) { return Math.Min(a, b); }
     }
 
     public static class Random

@@ -97,6 +97,10 @@ public class JobTests : Play
 		Assert.Equal("Cannot sign in. Try again?", Text("m_PopUpQuit_Text"));
 		Assert.True(Field("m_PopUpQuit").activeSelf);
 
+		// Under the popup the Back button takes no touch.
+		Do(Tap(Button(4)), "wait 0.5");
+		Assert.Equal("MainMenuOptions", Scene);
+
 		Do("net on", "axis Horizontal 1", "button Submit", "wait 0.5");
 		Assert.Equal("Connected", Button(2).GetComponent<Text>().text);
 	}

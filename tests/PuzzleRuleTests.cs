@@ -17,6 +17,8 @@ public class PuzzleRuleTests : Play
 		Assert.False(equal(new Vector3(86f, 0f, 0f), new Vector3(0f, 0f, 0f)));
 		Assert.False(equal(new Vector3(0f, 90f, 180f), new Vector3(0f, 90f, 270f)));
 		Assert.False(equal(new Vector3(0f, 180f, 0f), new Vector3(0f, 90f, 0f)));
+		// At an x of 90 one orientation has more than one Euler triple.
+		Assert.True(equal(new Vector3(90f, 90f, 0f), new Vector3(90f, 0f, 270f)));
 	}
 
 	[Fact]

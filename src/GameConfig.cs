@@ -24,7 +24,7 @@ public class GameConfig : MonoBehaviour
     public static bool s_WaitPostAchievement = false;
     public static bool s_WaitPostLeaderBoarding = false;
     public static string s_WaitPostAchievement_Id = string.Empty;
-    public static int s_WaitLeaderBoard_Socre = 0;
+    public static int s_WaitLeaderBoard_Score = 0;
     public static bool s_PostLeaderBoarding = false;
     public static string s_UserId = string.Empty;
     public static bool s_CheckSignin = false;
@@ -146,13 +146,13 @@ public class GameConfig : MonoBehaviour
             s_UserId = Social.Active.localUser.id;
             // The key is the user id followed by "HighScore", so each player keeps their own
             // pending score. For example, user "42" reads the key "42HighScore".
-            StaticConstanc.s_HightScore = PlayerPrefs.GetInt(s_UserId + "HighScore", 0);
+            StaticConstanc.s_HighScore = PlayerPrefs.GetInt(s_UserId + "HighScore", 0);
 
             // A value of 0 means nothing is pending. Only a positive value starts a post.
-            if (StaticConstanc.s_HightScore > 0)
+            if (StaticConstanc.s_HighScore > 0)
             {
                 s_WaitPostLeaderBoarding = true;
-                s_WaitLeaderBoard_Socre = StaticConstanc.s_HightScore;
+                s_WaitLeaderBoard_Score = StaticConstanc.s_HighScore;
             }
 
             // Queued requests are replayed in this order once sign-in succeeds: show achievements,
@@ -174,7 +174,7 @@ public class GameConfig : MonoBehaviour
 
             if (s_WaitPostLeaderBoarding)
             {
-                PostToLeaderboard(s_WaitLeaderBoard_Socre);
+                PostToLeaderboard(s_WaitLeaderBoard_Score);
             }
 
         }

@@ -42,7 +42,7 @@ public class GameControl : MonoBehaviour
 
 	const string TEXT_AD_FAILED = "The ad failed to be shown.";
 
-	const string TEXT_AD_SKEP = "The ad was skipped.";
+	const string TEXT_AD_SKIP = "The ad was skipped.";
 
 	public Transform Position;//position create objects
 
@@ -110,7 +110,7 @@ public class GameControl : MonoBehaviour
 	private int m_NumPressTouch;
 	private int m_CheckBtPress;
 	private SpriteState m_SaveSpriteState;
-	private int m_LastSelectFromQiut;
+	private int m_LastSelectFromQuit;
 	// Use this for initialization
 	void Start ()
 	{
@@ -147,7 +147,7 @@ public class GameControl : MonoBehaviour
 		m_SetTextShowScore.text = ""+StaticConstanc.s_ShowScore;
 		//Show menu
 		vSetAlphaMenu(0f);
-		//show fag
+		//show fade
 		Color col = m_FadeFG.GetComponent<Image>().color;
 		col.a = 1f; 
 		m_FadeFG.GetComponent<Image>().color = col;
@@ -247,19 +247,19 @@ public class GameControl : MonoBehaviour
 		{
 			case FADEINMODE:
 				//set fade
-				Color iamgefade = m_FadeFG.GetComponent<Image>().color;
+				Color imagefade = m_FadeFG.GetComponent<Image>().color;
 				// The alpha is clamped to exactly 0 below, so the equality test that ends the fade
 				// can succeed.
-				if (iamgefade.a > 0f)
+				if (imagefade.a > 0f)
 				{
-					iamgefade.a = iamgefade.a - (Time.deltaTime * SPEED);
+					imagefade.a = imagefade.a - (Time.deltaTime * SPEED);
 				}
-				if (iamgefade.a < 0f)
+				if (imagefade.a < 0f)
 				{
-					iamgefade.a = 0f;
+					imagefade.a = 0f;
 				}
-				m_FadeFG.GetComponent<Image>().color = iamgefade;
-				if (iamgefade.a == 0f)
+				m_FadeFG.GetComponent<Image>().color = imagefade;
+				if (imagefade.a == 0f)
 				{
 					m_FadeFG.SetActive(false);
 					m_State = PLAYMODE;
@@ -276,7 +276,7 @@ public class GameControl : MonoBehaviour
 				Application.LoadLevel(number);
 				break;
 			case PLAYMODE:
-				//Check Archievement;
+				//Check Achievement
 				vCheckAchievement();
 
 				StaticConstanc.s_PauseMode = false;
@@ -513,10 +513,10 @@ public class GameControl : MonoBehaviour
 						{
 							if (imageTime.a == 1)
 							{
-								if (StaticConstanc.s_HightScore < StaticConstanc.s_Score)
+								if (StaticConstanc.s_HighScore < StaticConstanc.s_Score)
 								{
-									StaticConstanc.s_HightScore = StaticConstanc.s_Score;
-									PlayerPrefs.SetInt(GameConfig.s_UserId + "HighScore", StaticConstanc.s_HightScore);
+									StaticConstanc.s_HighScore = StaticConstanc.s_Score;
+									PlayerPrefs.SetInt(GameConfig.s_UserId + "HighScore", StaticConstanc.s_HighScore);
 									PlayerPrefs.Save();
 								}
 								if (StaticConstanc.s_Score > 0)
@@ -762,14 +762,14 @@ public class GameControl : MonoBehaviour
 				if (canpress)
 				{
 					m_State = PAUSEMODE;
-					m_Selection = m_LastSelectFromQiut;
+					m_Selection = m_LastSelectFromQuit;
 					m_PopUpQuit.SetActive(false);
 				}
 				break;
 			case QUITMODE:
 				// The ad-failed popup has only OK, so left/right switching and Back are ignored
 				// there.
-				if (m_LastSelectFromQiut != BUTTON_AD)
+				if (m_LastSelectFromQuit != BUTTON_AD)
 				{
 					if (Input.GetAxis("Horizontal") <= -0.1)
 					{
@@ -1016,12 +1016,12 @@ public class GameControl : MonoBehaviour
 
 	/// <summary>
 	/// Reuses the quit popup with a single centered OK button. Cancel is hidden, and
-	/// m_LastSelectFromQiut records the ad button as the popup's origin.
+	/// m_LastSelectFromQuit records the ad button as the popup's origin.
 	/// </summary>
 	private void vSetShowPopUpFailedAd()
 	{
 		m_State = QUITINMODE;
-		m_LastSelectFromQiut = m_Selection;
+		m_LastSelectFromQuit = m_Selection;
 		m_Selection = BUTTON_OK;
 		m_Sfx[6].Play();
 		m_PopUpQuit.SetActive(true);
@@ -1166,7 +1166,7 @@ public class GameControl : MonoBehaviour
 	public void MenuOk()
 	{
 		// The action depends on which button opened the popup.
-		if (m_LastSelectFromQiut == BUTTON_MAINMENU)
+		if (m_LastSelectFromQuit == BUTTON_MAINMENU)
 		{
 			m_Sfx[6].Play();
 			m_State = FADEOUTMODE;
@@ -1174,7 +1174,7 @@ public class GameControl : MonoBehaviour
 			ObjectReal.m_CanPress = false;
 			m_PopUpQuit.SetActive(false);
 		}
-		else if (m_LastSelectFromQiut == BUTTON_RESTART)
+		else if (m_LastSelectFromQuit == BUTTON_RESTART)
 		{
 			m_Sfx[6].Play();
 			// A restart clears the run totals and then loads a random scene through STARTMODE.
@@ -1191,7 +1191,7 @@ public class GameControl : MonoBehaviour
 			StaticConstanc.s_TimeGame = StaticConstanc.s_MaxTime;
 			m_Music.Play();
 		}
-		else if (m_LastSelectFromQiut == BUTTON_AD)
+		else if (m_LastSelectFromQuit == BUTTON_AD)
 		{
 			m_Sfx[6].Play();
 			m_PopUpQuit.SetActive(false);
@@ -1207,7 +1207,7 @@ public class GameControl : MonoBehaviour
 	{
 		m_Sfx[5].Play();
 		// The pause selection is restored before the popup closes.
-		m_Selection = m_LastSelectFromQiut;
+		m_Selection = m_LastSelectFromQuit;
 		m_State = QUITOUTMODE;
 	}
 
@@ -1233,7 +1233,7 @@ public class GameControl : MonoBehaviour
 	public void RestartClick()
 	{
 		m_State = QUITINMODE;
-		m_LastSelectFromQiut = m_Selection;
+		m_LastSelectFromQuit = m_Selection;
 		m_Selection = BUTTON_CANCEL;
 		m_Sfx[6].Play();
 		m_PopUpQuit.SetActive(true);
@@ -1243,7 +1243,7 @@ public class GameControl : MonoBehaviour
 	public void MainMenuClick()
 	{
 		m_State = QUITINMODE;
-		m_LastSelectFromQiut = m_Selection;
+		m_LastSelectFromQuit = m_Selection;
 		m_Selection = BUTTON_CANCEL;
 		m_Sfx[6].Play();
 		m_PopUpQuit.SetActive(true);
@@ -1270,10 +1270,10 @@ public class GameControl : MonoBehaviour
 	public void BackMenuClick()
 	{
 		// The high score is saved only when beaten. Only positive scores are posted.
-		if (StaticConstanc.s_HightScore < StaticConstanc.s_Score)
+		if (StaticConstanc.s_HighScore < StaticConstanc.s_Score)
 		{
-			StaticConstanc.s_HightScore = StaticConstanc.s_Score;
-			PlayerPrefs.SetInt(GameConfig.s_UserId + "HighScore", StaticConstanc.s_HightScore);
+			StaticConstanc.s_HighScore = StaticConstanc.s_Score;
+			PlayerPrefs.SetInt(GameConfig.s_UserId + "HighScore", StaticConstanc.s_HighScore);
 			PlayerPrefs.Save();
 		}
 		if (StaticConstanc.s_Score > 0)

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 public class HowToPlay : MonoBehaviour
 {
 
-   // constance
+   // constants
    const int BUTTON_BACK = 0;
 
    const int FADEINMODE = 0;

@@ -366,7 +366,7 @@ public class MainMenu : MonoBehaviour {
                 {
                     m_State = QUITINMODE;
 
-                    m_LastSelectFromQiut = m_Selection;
+                    m_LastSelectFromQuit = m_Selection;
                     m_Selection = SUMBT + 1;
 
                     m_Sfx.Play();
@@ -513,7 +513,7 @@ public class MainMenu : MonoBehaviour {
             m_ShowCheckSignIn = false;
 
             // Restore the button that was selected before the popup opened.
-            m_Selection = m_LastSelectFromQiut;
+            m_Selection = m_LastSelectFromQuit;
             m_PopUpQuit.SetActive(false);
 
 			m_ShowCheckSignIn = false;
@@ -606,7 +606,7 @@ public class MainMenu : MonoBehaviour {
                     // never restores the popup's own OK/Cancel index.
                     if (m_Selection < SUMBT)
                     {
-                        m_LastSelectFromQiut = m_Selection;
+                        m_LastSelectFromQuit = m_Selection;
                     }
 
                     m_Selection = SUMBT + 1;
@@ -1111,5 +1111,5 @@ public class MainMenu : MonoBehaviour {
     float m_CountGameCenter;
     
     int m_TouchID;
-    int m_LastSelectFromQiut;
+    int m_LastSelectFromQuit;
 }

@@ -216,7 +216,7 @@ public class ObjectReal : MonoBehaviour {
 			m_Move = FORWARD;
 		}
 		
-		//Keyborad --------
+		//Keyboard --------
 		else if (Input.GetKeyDown("e")) {
 			m_Move = BACK;
 		}

@@ -64,7 +64,7 @@ public class Options : MonoBehaviour
     bool m_CreditMode;
     float m_SpeedVolume;
     bool m_ShowCheckSignIn;
-    int m_LastSelectFromQiut;
+    int m_LastSelectFromQuit;
 
     // Use this for initialization
     void Start()
@@ -146,7 +146,7 @@ public class Options : MonoBehaviour
             m_Button[Options.BUTTON_SIGNIN].GetComponent<Text>().text = "Disconnected";
         }
 
-        // Select button when input by keyborad
+        // Select button when input by keyboard
         UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(m_Button[m_Selection]);
 
         switch (m_State)
@@ -649,7 +649,7 @@ public class Options : MonoBehaviour
                         // recorded.
                         if (m_Selection < BUTTON_OK)
                         {
-                            m_LastSelectFromQiut = m_Selection;
+                            m_LastSelectFromQuit = m_Selection;
                         }
                         m_Selection = BUTTON_CANCEL;
                         m_SfxClick.Play();

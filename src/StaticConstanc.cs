@@ -41,7 +41,7 @@ public class StaticConstanc
 	public static int s_GameMode;
 	public static int s_SpeedMode;
 	public static int s_Score;
-	public static int s_HightScore;
+	public static int s_HighScore;
 	public static int s_ShowScore;
 	public static int s_Puzzle = 1;
 	public static int s_Bonus = 1;

@@ -61,7 +61,7 @@ public class ServiceRuleTests : Play
 		Do("wait 3", "touch 640 360", "wait 0.5");
 		Assert.Equal("MainMenu", Scene);
 		Assert.Equal(new long[] { 800 }, PlayGamesPlatform.Instance.scores);
-		Assert.Equal(800, StaticConstanc.s_HightScore);
+		Assert.Equal(800, StaticConstanc.s_HighScore);
 	}
 
 	[Fact]

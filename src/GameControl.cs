@@ -288,7 +288,7 @@ public class GameControl : MonoBehaviour
 					// than the number of unused slots, the outer loop makes another pass over
 					// them.
 					int select = UnityEngine.Random.Range(0, SUM_OBJECT) + 1;
-					int randBonus = 0;
+					int randObject = 0;
 					int record = m_NumObject;
 					// A new object is drawn only when s_CountAnswer is 0 or at least 5. Between
 					// those values the same object stays and only its shadow is rebuilt, so
@@ -306,19 +306,19 @@ public class GameControl : MonoBehaviour
 									if (select <= 0)
 									{
 										m_CheckItem[x] = true;
-										randBonus = x;
+										randObject = x;
 									}
 								}
 							}
 							// A pass that found no unused slot ends the search, so the loop cannot
-							// spin forever once every item is used. In that case randBonus stays 0
+							// spin forever once every item is used. In that case randObject stays 0
 							// and object 0 is reused.
 							if (tempSelect == select)
 							{
 								select = 0;
 							}
 						}
-						select = randBonus;
+						select = randObject;
 						m_NumObject = select;
 					}
 					else

@@ -236,10 +236,10 @@ public class MainMenuClassic : MonoBehaviour {
 			{
 				if(m_NumPress != BUTTON_BACK)
 				{
-					// Random.Range with ints leaves out the upper bound, so mId is a build index
+					// Random.Range with ints leaves out the upper bound, so iLevel is a build index
 					// from 5 to 14.
-					int mId = Random.Range(0, 10) + 5;
-					Application.LoadLevel(mId);
+					int iLevel = Random.Range(0, 10) + 5;
+					Application.LoadLevel(iLevel);
 				}
 				else
 				{

@@ -447,7 +447,7 @@ public class GameControl : MonoBehaviour
 				{
 					if (m_SelectTime > 0.3f)
 					{
-						if (m_Selection > 0)
+						if (m_Selection > BUTTON_RESUME)
 						{
 							m_Selection--;
 						}

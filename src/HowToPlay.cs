@@ -46,7 +46,7 @@ public class HowToPlay : MonoBehaviour
    void Start()
    {
       // init variable
-      m_State = 0;
+      m_State = FADEINMODE;
       // The screen starts fully covered, and FADEINMODE reveals it.
       Color Alp = m_FadeFG.GetComponent<Image>().color;
       Alp.a = 1;

@@ -81,9 +81,9 @@ public class MainMenu : MonoBehaviour {
 		    GameConfig.Instance.vInitAdvertisement();
 	  }
 
-    m_Button[3].SetActive(true);
-    m_Button[4].SetActive(true);
-    m_Button[5].SetActive(true);
+    m_Button[BUTTON_ACHIEVEMENT].SetActive(true);
+    m_Button[BUTTON_LEADERBOARD].SetActive(true);
+    m_Button[BUTTON_GAMECENTER].SetActive(true);
 	}
 
   void Update () {
@@ -185,11 +185,11 @@ public class MainMenu : MonoBehaviour {
         }
         if (m_NumPressTouch == -1)
         {
-            m_Button[3].GetComponent<Button>().interactable = true;
-            m_Button[4].GetComponent<Button>().interactable = true;
+            m_Button[BUTTON_ACHIEVEMENT].GetComponent<Button>().interactable = true;
+            m_Button[BUTTON_LEADERBOARD].GetComponent<Button>().interactable = true;
         }
-        m_Button[3].SetActive(true);
-        m_Button[4].SetActive(true);
+        m_Button[BUTTON_ACHIEVEMENT].SetActive(true);
+        m_Button[BUTTON_LEADERBOARD].SetActive(true);
     }
     else
     {
@@ -205,29 +205,29 @@ public class MainMenu : MonoBehaviour {
         
         if (m_NumPressTouch == -1)
         {
-            m_Button[3].GetComponent<Button>().interactable = false;
-            m_Button[4].GetComponent<Button>().interactable = false;
+            m_Button[BUTTON_ACHIEVEMENT].GetComponent<Button>().interactable = false;
+            m_Button[BUTTON_LEADERBOARD].GetComponent<Button>().interactable = false;
         }
 
         // Buttons 3 and 4 are hidden only after they have fully slid back, so they stay visible
         // during the closing animation.
         if (m_CountGameCenter == 0)
         {
-        m_Button[3].SetActive(false);
-        m_Button[4].SetActive(false);
+        m_Button[BUTTON_ACHIEVEMENT].SetActive(false);
+        m_Button[BUTTON_LEADERBOARD].SetActive(false);
       }
     }
     
-    Vector2 zPos = m_Button[3].transform.localPosition;
+    Vector2 zPos = m_Button[BUTTON_ACHIEVEMENT].transform.localPosition;
 			// Buttons 3 and 4 slide out above button 5 in proportion to m_CountGameCenter /
 			// MAX_COUNT_GAME_CENTER. For example, at 0.1 of 0.2 they sit 68 and 36.5 units above
 			// it, and at full 136 and 73.
-			zPos.y = m_Button[5].transform.localPosition.y + (136 * m_CountGameCenter / MAX_COUNT_GAME_CENTER);
-    m_Button[3].transform.localPosition = zPos;
+			zPos.y = m_Button[BUTTON_GAMECENTER].transform.localPosition.y + (136 * m_CountGameCenter / MAX_COUNT_GAME_CENTER);
+    m_Button[BUTTON_ACHIEVEMENT].transform.localPosition = zPos;
     
-    zPos = m_Button[4].transform.localPosition;
-			zPos.y = m_Button[5].transform.localPosition.y + (73 * m_CountGameCenter / MAX_COUNT_GAME_CENTER);
-    m_Button[4].transform.localPosition = zPos;
+    zPos = m_Button[BUTTON_LEADERBOARD].transform.localPosition;
+			zPos.y = m_Button[BUTTON_GAMECENTER].transform.localPosition.y + (73 * m_CountGameCenter / MAX_COUNT_GAME_CENTER);
+    m_Button[BUTTON_LEADERBOARD].transform.localPosition = zPos;
 
       switch (m_State)
       {
@@ -277,23 +277,23 @@ public class MainMenu : MonoBehaviour {
                     // held. It starts at 100 so the first input acts at once.
                     if (m_SelectTime > 0.3f)
                     {
-                        if ((!m_OpenGameCenter)&&(m_Selection == 5))
+                        if ((!m_OpenGameCenter)&&(m_Selection == BUTTON_GAMECENTER))
                         {
-                            m_Selection = 0;
+                            m_Selection = BUTTON_PLAY;
                         }
                         else if ((m_OpenGameCenter)&&(m_Selection > 2)&&(m_Selection < 5))
                         {
                             m_Selection ++;
                         }
-                        else if ((m_OpenGameCenter)&&(m_Selection == 5))
+                        else if ((m_OpenGameCenter)&&(m_Selection == BUTTON_GAMECENTER))
                         {
-                            m_Selection = 3;
+                            m_Selection = BUTTON_ACHIEVEMENT;
                         }
                         else if ( m_Selection < 2 ) {
                             m_Selection ++;
                         }
                         else {
-                            m_Selection = 0;
+                            m_Selection = BUTTON_PLAY;
                         }
                         m_SelectTime = 0.0f;
                         m_Sfx_Typing.Play();
@@ -304,17 +304,17 @@ public class MainMenu : MonoBehaviour {
                 {
                     if (m_SelectTime > 0.3f)
                     {
-                        if ((!m_OpenGameCenter)&&(m_Selection == 5))
+                        if ((!m_OpenGameCenter)&&(m_Selection == BUTTON_GAMECENTER))
                         {
-                            m_Selection = 1;
+                            m_Selection = BUTTON_HOWTOPLAY;
                         }
                         else if ((m_OpenGameCenter)&&(m_Selection > 3))
                         {
                             m_Selection --;
                         }
-                        else if ((m_OpenGameCenter)&&(m_Selection == 3))
+                        else if ((m_OpenGameCenter)&&(m_Selection == BUTTON_ACHIEVEMENT))
                         {
-                            m_Selection = 5;
+                            m_Selection = BUTTON_GAMECENTER;
                         }
                         else if (m_Selection > 0)
                         {
@@ -322,7 +322,7 @@ public class MainMenu : MonoBehaviour {
                         }
                         else
                         {
-                            m_Selection = 2;
+                            m_Selection = BUTTON_OPTION;
                         }
                         m_SelectTime = 0.0f;
                         m_Sfx_Typing.Play();
@@ -348,11 +348,11 @@ public class MainMenu : MonoBehaviour {
                       {
                         if (m_Selection < 5)
                         {
-                          m_Selection = 5;
+                          m_Selection = BUTTON_GAMECENTER;
                         }
                         else
                         {
-                          m_Selection = 2;
+                          m_Selection = BUTTON_OPTION;
                         }
                       }
                       m_SelectTime = 0.0f;
@@ -409,7 +409,7 @@ public class MainMenu : MonoBehaviour {
             
             // m_NumPress picks the destination. 0 starts a fresh game with reset score and
             // 60-second timer, 1 is help, 2 is options, and -1 quits.
-            if (m_NumPress == 0)
+            if (m_NumPress == BUTTON_PLAY)
             {
                 StaticConstanc.s_Score = 0;
                 StaticConstanc.s_Puzzle = 1;
@@ -419,7 +419,7 @@ public class MainMenu : MonoBehaviour {
                 StaticConstanc.s_CountReduct = 0;
                 StaticConstanc.s_CountChangeMode = 0;
                 StaticConstanc.s_PlayAdFinish = false;
-                StaticConstanc.s_SpeedMode = 0;
+                StaticConstanc.s_SpeedMode = (int)enumSpeedMode.BEGINNER;
 
                 StaticConstanc.s_TimeGame = 60;
                 StaticConstanc.s_MaxTime = 60;
@@ -430,15 +430,15 @@ public class MainMenu : MonoBehaviour {
 
                 Application.LoadLevel(zRanMap);
             }
-            else if (m_NumPress == 1)
+            else if (m_NumPress == BUTTON_HOWTOPLAY)
             {
               Application.LoadLevel("MainMenuHowToPlay");
             }
-            else if (m_NumPress == 2)
+            else if (m_NumPress == BUTTON_OPTION)
             {
               Application.LoadLevel("MainMenuOptions");
             }
-            else if (m_NumPress == -1)
+            else if (m_NumPress == EXIT_GAME)
             {
               Application.Quit();
             }
@@ -759,27 +759,27 @@ public class MainMenu : MonoBehaviour {
 
       switch(num)
       {
-        case 0:
+        case BUTTON_PLAY:
 
-          StaticConstanc.s_GameMode = 0;
-	        m_NumPress = 0;
+          StaticConstanc.s_GameMode = (int)enumModeGame.ARCADE;
+	        m_NumPress = BUTTON_PLAY;
 	        m_FadeFG.SetActive(true);
 	        m_State = FADEOUTMODE;
         break;
 
-        case 1:
-          m_NumPress = 1;
+        case BUTTON_HOWTOPLAY:
+          m_NumPress = BUTTON_HOWTOPLAY;
           m_FadeFG.SetActive(true);
           m_State = FADEOUTMODE;
         break;
 
-        case 2:
-          m_NumPress = 2;
+        case BUTTON_OPTION:
+          m_NumPress = BUTTON_OPTION;
           m_FadeFG.SetActive(true);
           m_State = FADEOUTMODE;
         break;
 
-        case 3:
+        case BUTTON_ACHIEVEMENT:
            if (!GameConfig.Instance.Authenticated)
            {
                 GameConfig.s_CheckSignin = false;
@@ -794,7 +794,7 @@ public class MainMenu : MonoBehaviour {
             }
            break;
 
-        case 4:
+        case BUTTON_LEADERBOARD:
             if (!GameConfig.Instance.Authenticated)
             {
                 GameConfig.s_CheckSignin = false;
@@ -810,7 +810,7 @@ public class MainMenu : MonoBehaviour {
 					
         break;
           
-		    case 5:
+		    case BUTTON_GAMECENTER:
             if (!GameConfig.Instance.Authenticated)
             {
                 GameConfig.s_CheckSignin = false;
@@ -821,16 +821,16 @@ public class MainMenu : MonoBehaviour {
             else
 	            {
 	            m_State = GAMECENTERMODE;
-	            m_NumPress = 5;
+	            m_NumPress = BUTTON_GAMECENTER;
         }
         break;
           
       // OK quits the app only on the plain quit popup. On the sign-in retry popup it just closes
       // the popup so the retry can happen.
-      case 6:
+      case BUTTON_OK:
           if (!m_ShowCheckSignIn) 
           {
-		        m_NumPress = -1;
+		        m_NumPress = EXIT_GAME;
 		        m_FadeFG.SetActive(true);
 		        m_State = FADEOUTMODE;
           }
@@ -840,7 +840,7 @@ public class MainMenu : MonoBehaviour {
           }
       break;
 
-		  case 7:
+		  case BUTTON_CANCEL:
         m_State = QUITOUTMODE;
         break;
       }
@@ -917,7 +917,7 @@ public class MainMenu : MonoBehaviour {
             // In PLAYMODE buttons 0-5 can be hit, but 3 and 4 only once fully slid out (count
             // equal to the max). In QUITMODE only the popup's OK (6) and Cancel (7) can be hit.
             // The first matching button wins, because of the return below.
-            if (((m_State == PLAYMODE)&&(i < SUMBT)&&(i != 3)&&(i != 4)) || ((m_State == QUITMODE)&&(i >= SUMBT)) || ((m_State == PLAYMODE)&&(i>=3)&&(i<=4)&&(m_CountGameCenter == MAX_COUNT_GAME_CENTER)))
+            if (((m_State == PLAYMODE)&&(i < SUMBT)&&(i != BUTTON_ACHIEVEMENT)&&(i != BUTTON_LEADERBOARD)) || ((m_State == QUITMODE)&&(i >= SUMBT)) || ((m_State == PLAYMODE)&&(i>=BUTTON_ACHIEVEMENT)&&(i<=BUTTON_LEADERBOARD)&&(m_CountGameCenter == MAX_COUNT_GAME_CENTER)))
             {
                 RectTransform zRectBt = m_Button[i].GetComponent<RectTransform>();
                 Rect zRect = StaticConstanc.GetScreenRect(zRectBt);

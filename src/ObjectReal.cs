@@ -84,15 +84,15 @@ public class ObjectReal : MonoBehaviour {
 					iCountRotate[nDiv]++;
 				}
 				switch (nDiv) {
-				case 0:
+				case AXIS_X:
 					shadowObject.transform.Rotate(ADDANGLE, 0f, 0f);
 					break;
 					
-				case 1:
+				case AXIS_Y:
 					shadowObject.transform.Rotate(0f, ADDANGLE, 0f);
 					break;
 					
-				case 2:
+				case AXIS_Z:
 					shadowObject.transform.Rotate(0f, 0f, ADDANGLE);
 					break;
 				}
@@ -151,10 +151,10 @@ public class ObjectReal : MonoBehaviour {
 			break;
 		}
 		
-		// The per-puzzle timer does not run when s_GameMode is 1. When it expires without a match,
+		// The per-puzzle timer does not run in TIMETRIAL. When it expires without a match,
 		// the bonus and streak reset, and entering ANIMODE with the target equal to the current
 		// rotation makes vAniMode finish at once and go to the end animation.
-		if (m_CountTimeEnd > 0f && StaticConstanc.s_GameMode != 1) {
+		if (m_CountTimeEnd > 0f && StaticConstanc.s_GameMode != (int)enumModeGame.TIMETRIAL) {
 			m_CountTimeEnd -= Time.deltaTime;
 			if (m_CountTimeEnd <= 0f && !bCheckEqual(this.transform.localEulerAngles, shadowObject.transform.localEulerAngles)) {
 				m_CountTimeEnd = 0f;
@@ -168,7 +168,7 @@ public class ObjectReal : MonoBehaviour {
 		}
 		
 		if (StaticConstanc.s_TimeGame > 0f) {
-			if (m_CountTimeEnd > 0f && StaticConstanc.s_GameMode != 1) {
+			if (m_CountTimeEnd > 0f && StaticConstanc.s_GameMode != (int)enumModeGame.TIMETRIAL) {
 				// In the last third of the time limit the object jitters by 0 or 0.2 on each axis
 				// every frame as a warning.
 				if (m_CountTimeEnd > 0f && m_CountTimeEnd < StaticConstanc.TIME_CHANGE[StaticConstanc.s_SpeedMode] / 3) {
@@ -176,7 +176,7 @@ public class ObjectReal : MonoBehaviour {
 				} else {
 					this.transform.localPosition = new Vector3(0f, 2.3f, 15.3f);
 				}
-			} else if (StaticConstanc.s_TimeGame < StaticConstanc.TIME_CHANGE[StaticConstanc.s_SpeedMode] / 3 && StaticConstanc.s_GameMode == 1) {
+			} else if (StaticConstanc.s_TimeGame < StaticConstanc.TIME_CHANGE[StaticConstanc.s_SpeedMode] / 3 && StaticConstanc.s_GameMode == (int)enumModeGame.TIMETRIAL) {
 				if (StaticConstanc.s_TimeGame > 0f && StaticConstanc.s_TimeGame < StaticConstanc.TIME_CHANGE[StaticConstanc.s_SpeedMode] / 3) {
 					this.transform.localPosition = new Vector3(0f + Random.Range(0,2) * 0.2f, 2.3f + Random.Range(0,2) * 0.2f, 15.3f + Random.Range(0,2) * 0.2f);
 				} else {
@@ -188,7 +188,7 @@ public class ObjectReal : MonoBehaviour {
 	
 	void vInputMode()
 	{
-		m_Move = -1;
+		m_Move = NONE;
 		// The stronger stick axis wins, and a dead zone of 0.1 applies; buttons and keys are read
 		// only when neither stick gives a move.
 		if (Mathf.Abs(Input.GetAxis("Vertical")) >= Mathf.Abs(Input.GetAxis("Horizontal"))) {
@@ -207,7 +207,7 @@ public class ObjectReal : MonoBehaviour {
 			}
 		}
 		
-		if (m_Move != -1) {
+		if (m_Move != NONE) {
 		}
 		else if (Input.GetButton("Right")) {
 			m_Move = BACK;
@@ -228,7 +228,7 @@ public class ObjectReal : MonoBehaviour {
 		vTouchScreen();
 		if (m_TouchPress == true)
 			m_Move = iCalTouchMove(m_Move);
-		if (m_Move != -1) {
+		if (m_Move != NONE) {
 			StaticConstanc.s_PlayRotate = true;
 			m_CountMove++;
 			vCalRotate();
@@ -318,22 +318,22 @@ public class ObjectReal : MonoBehaviour {
 			if (m_PosPress.y > m_PosMove.y) {	//Down
 				if (Mathf.Abs(m_PosPress.x - m_PosMove.x) > Mathf.Abs(m_PosPress.y - m_PosMove.y)) {
 					if (m_PosPress.x < m_PosMove.x) {
-						dirPress = 1;
+						dirPress = RIGHT;
 					} else {
-						dirPress = 0;
+						dirPress = LEFT;
 					}
 				} else {
-					dirPress = 3;
+					dirPress = DOWN;
 				}
 			} else {	// Up
 				if (Mathf.Abs(m_PosPress.x - m_PosMove.x) > Mathf.Abs(m_PosPress.y - m_PosMove.y)) {
 					if (m_PosPress.x < m_PosMove.x) {
-						dirPress = 1;
+						dirPress = RIGHT;
 					} else {
-						dirPress = 0;
+						dirPress = LEFT;
 					}
 				} else {
-					dirPress = 2;
+					dirPress = UP;
 				}
 			}
 			
@@ -351,7 +351,7 @@ public class ObjectReal : MonoBehaviour {
 			// Clearing the press flag makes one swipe give only one move until a new touch begins.
 			m_TouchPress = false;
 		}
-		if (move != -1) {
+		if (move != NONE) {
 			m_PosPress = m_PosMove;
 		}
 		return move;
@@ -394,19 +394,19 @@ public class ObjectReal : MonoBehaviour {
 				// Speed mode rises after 20 and after 50 finished puzzles, counting timeouts as
 				// well.
 				if (StaticConstanc.s_CountChangeMode <= 20) {
-					StaticConstanc.s_SpeedMode = 0;
+					StaticConstanc.s_SpeedMode = (int)enumSpeedMode.BEGINNER;
 				} else if (StaticConstanc.s_CountChangeMode <= 50) {
-					StaticConstanc.s_SpeedMode = 1;
+					StaticConstanc.s_SpeedMode = (int)enumSpeedMode.AMATEUR;
 				} else {
-					StaticConstanc.s_SpeedMode = 2;
+					StaticConstanc.s_SpeedMode = (int)enumSpeedMode.EXPERT;
 				}
 				print("s_CountChangeMode=" + StaticConstanc.s_CountChangeMode + "," + StaticConstanc.s_SpeedMode);
 				if (bCheckEqual(this.transform.localEulerAngles, shadowObject.transform.localEulerAngles) && m_CountTimeEnd > 0f) {
-					if (StaticConstanc.s_GameMode == 0) {
+					if (StaticConstanc.s_GameMode == (int)enumModeGame.ARCADE) {
 						StaticConstanc.s_Score += StaticConstanc.s_Bonus * 100 * m_MiniMove;
 						StaticConstanc.s_ShowScore = StaticConstanc.s_Bonus * 100 * m_MiniMove;
 					} else {
-						// In mode 1 the score is scaled by 1 plus the fraction of time left; a
+						// In TIMETRIAL the score is scaled by 1 plus the fraction of time left; a
 						// full clock doubles it.
 						float fplus = (1f + StaticConstanc.s_TimeGame / StaticConstanc.s_MaxTime) * 100f;
 						
@@ -439,7 +439,7 @@ public class ObjectReal : MonoBehaviour {
 					if (StaticConstanc.s_TimeGame > StaticConstanc.s_MaxTime)
 						StaticConstanc.s_TimeGame = StaticConstanc.s_MaxTime;
 					m_CountMove = 0;
-					if (StaticConstanc.s_GameMode == 1) {
+					if (StaticConstanc.s_GameMode == (int)enumModeGame.TIMETRIAL) {
 						StaticConstanc.s_TimeGame = StaticConstanc.s_MaxTime;
 					}
 				}
@@ -452,33 +452,33 @@ public class ObjectReal : MonoBehaviour {
 		switch (m_Move)
 		{
 		case LEFT:
-			m_Rotate.y += 90f;
-			m_RotateObj.y += 90f;
+			m_Rotate.y += ADDANGLE;
+			m_RotateObj.y += ADDANGLE;
 			break;
 			
 		case RIGHT:
-			m_Rotate.y -= 90f;
-			m_RotateObj.y -= 90f;
+			m_Rotate.y -= ADDANGLE;
+			m_RotateObj.y -= ADDANGLE;
 			break;
 			
 		case UP:
-			m_Rotate.x += 90f;
-			m_RotateObj.x += 90f;
+			m_Rotate.x += ADDANGLE;
+			m_RotateObj.x += ADDANGLE;
 			break;
 			
 		case DOWN:
-			m_Rotate.x -= 90f;
-			m_RotateObj.x -= 90f;
+			m_Rotate.x -= ADDANGLE;
+			m_RotateObj.x -= ADDANGLE;
 			break;
 			
 		case BACK:
-			m_Rotate.z -= 90f;
-			m_RotateObj.z -= 90f;
+			m_Rotate.z -= ADDANGLE;
+			m_RotateObj.z -= ADDANGLE;
 			break;
 			
 		case FORWARD:
-			m_Rotate.z += 90f;
-			m_RotateObj.z += 90f;
+			m_Rotate.z += ADDANGLE;
+			m_RotateObj.z += ADDANGLE;
 			break;
 		}
 		m_State = ANIMODE;
@@ -661,15 +661,15 @@ public class ObjectReal : MonoBehaviour {
 						iCountRotate[nDiv]++;
 					}
 					switch (nDiv) {
-					case 0:
+					case AXIS_X:
 						shadowObject.transform.Rotate(ADDANGLE, 0f, 0f);
 						break;
 						
-					case 1:
+					case AXIS_Y:
 						shadowObject.transform.Rotate(0f, ADDANGLE, 0f);
 						break;
 						
-					case 2:
+					case AXIS_Z:
 						shadowObject.transform.Rotate(0f, 0f, ADDANGLE);
 						break;
 					}

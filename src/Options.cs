@@ -200,7 +200,7 @@ public class Options : MonoBehaviour
                         }
                         else
                         {
-                            m_Selection = 0;
+                            m_Selection = BUTTON_MUSIC;
                         }
                         m_SelectTime = 0f;
                         m_SfxTyping.Play();

@@ -1039,7 +1039,7 @@ public class GameControl : MonoBehaviour
 			}
 		}
 		// OK is moved to x = 0 because Cancel is hidden.
-		Vector2 buttonPos = (Vector2)m_Button[BUTTON_OK].transform.localPosition;
+		Vector2 buttonPos = m_Button[BUTTON_OK].transform.localPosition;
 		buttonPos.x = 0;
 		m_Button[BUTTON_OK].transform.localPosition = buttonPos;
 		m_Button[BUTTON_CANCEL].SetActive(false);

@@ -121,7 +121,7 @@ public class ObjectReal : MonoBehaviour {
 		// The per-puzzle countdown length comes from the current speed mode.
 		m_CountTimeEnd = StaticConstanc.TIME_CHANGE[StaticConstanc.s_SpeedMode];
 		print ("2 m_CountTimeEnd=" + m_CountTimeEnd);
-		m_Screen = new Vector2 ((float)Screen.width, (float)Screen.height);
+		m_Screen = new Vector2 (Screen.width, Screen.height);
 		m_StartGame = true;
 		m_TouchPress = false;
 	}
@@ -487,7 +487,6 @@ public class ObjectReal : MonoBehaviour {
 	void vEndAni()
 	{
 		float ratio = 1f;
-		Vector3 tmpVect = m_StartScale;
 		if (m_CountEnd >= 0f) {
 			// The counter falls from 320 at about 600 units per second. The scale rises to 1.1 at
 			// 210 and then shrinks to 0 at 0, so the shadow shrinks away.
@@ -501,11 +500,11 @@ public class ObjectReal : MonoBehaviour {
 				// The object shrinks and regrows only when there is no streak, or on every fifth
 				// streak step, and otherwise keeps its size between puzzles.
 				if (StaticConstanc.s_CountAnswer == 0 || StaticConstanc.s_CountAnswer >= 5) {
-					this.transform.localScale = tmpVect * ratio;
+					this.transform.localScale = m_StartScale * ratio;
 				}
 				
 			}
-			shadowObject.transform.localScale = tmpVect * ratio;
+			shadowObject.transform.localScale = m_StartScale * ratio;
 			if (m_CountEnd <= 0f) {
 				// m_EndObject stops vAniMode and is the signal for the next puzzle; its handling
 				// is outside this class.
@@ -520,7 +519,6 @@ public class ObjectReal : MonoBehaviour {
 	void vStartAni()
 	{
 		float ratio = 1f;
-		Vector3 tmpVect = m_StartScale;
 		// The shadow grows to a scale of 1.3 at 130 and then settles back to 1 by 160; the object
 		// then does the same, and input opens only after both are done.
 		if (m_CountEnd <= MAX_TIME_END) {
@@ -531,7 +529,7 @@ public class ObjectReal : MonoBehaviour {
 				ratio = m_CountEnd / 100f;
 			}
 			
-			shadowObject.transform.localScale = tmpVect * ratio;
+			shadowObject.transform.localScale = m_StartScale * ratio;
 		} else if (m_CountEnd >= MAX_TIME_END) {
 			if (m_CountEndObject <= MAX_TIME_END) {
 				m_CountEndObject += Time.deltaTime * MINLISEC * 5f;
@@ -541,16 +539,16 @@ public class ObjectReal : MonoBehaviour {
 					ratio = m_CountEndObject / 100f;
 				}
 				if (StaticConstanc.s_CountAnswer == 0 || StaticConstanc.s_CountAnswer >= 5) {
-					this.transform.localScale = tmpVect * ratio;
+					this.transform.localScale = m_StartScale * ratio;
 				}
 				
 			}
 			if (StaticConstanc.s_CountAnswer == 0 || StaticConstanc.s_CountAnswer >= 5) {
-				Quaternion tmptarget = this.transform.rotation;
+				Quaternion prevRotation = this.transform.rotation;
 				this.transform.rotation = Quaternion.RotateTowards(this.transform.rotation, m_Target, Time.deltaTime * SPEED);
 				// Also stops when the rotation no longer changes, so a target that cannot be
 				// reached exactly does not stall the start.
-				if (this.transform.rotation == m_Target || tmptarget == this.transform.rotation) {
+				if (this.transform.rotation == m_Target || prevRotation == this.transform.rotation) {
 					if (m_CountEndObject >= MAX_TIME_END) {
 						m_State = PRESSMODE;
 						m_Rotate = Vector3.zero;

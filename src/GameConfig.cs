@@ -204,7 +204,7 @@ public class GameConfig : MonoBehaviour
         }
     }
 
-    public bool vIsReadyAdvertisment()
+    public bool vIsReadyAdvertisement()
     {
         return Advertisement.IsReady();
     }

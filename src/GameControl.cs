@@ -684,7 +684,7 @@ public class GameControl : MonoBehaviour
 				m_CountDisconnect+=Time.deltaTime;
 				// The ad is shown only once it is ready and m_SetShowAds is set. The flag is then
 				// cleared so the ad is requested just once.
-				if (GameConfig.Instance.vIsReadyAdvertisment() && m_SetShowAds)
+				if (GameConfig.Instance.vIsReadyAdvertisement() && m_SetShowAds)
 				{
 					GameConfig.Instance.vShowAdvertisement();
 					m_SetShowAds = false;

@@ -60,11 +60,11 @@ public class MainMenu : MonoBehaviour {
     
     // Keep each main button's original sprites so SetSpriteBt can restore them after touch
     // highlighting changed them.
-    m_SpriteGameCenter = new SpriteState[SUMBT];
+    m_SaveSpriteButtons = new SpriteState[SUMBT];
 
     for(int i = 0;i < SUMBT; i++)
     {
-        m_SpriteGameCenter[i] = m_Button[i].GetComponent<Button>().spriteState;
+        m_SaveSpriteButtons[i] = m_Button[i].GetComponent<Button>().spriteState;
     }
     
     m_CountStart = 0.0f;
@@ -680,7 +680,7 @@ public class MainMenu : MonoBehaviour {
                 {
                     if (i < SUMBT)
                     {
-                       m_Button[i].GetComponent<Button>().spriteState = m_SpriteGameCenter[i];
+                       m_Button[i].GetComponent<Button>().spriteState = m_SaveSpriteButtons[i];
                     }
 
                     if (i == m_Selection)
@@ -1074,7 +1074,7 @@ public class MainMenu : MonoBehaviour {
 
     SpriteState m_SaveSpriteState;
 
-    SpriteState[] m_SpriteGameCenter;
+    SpriteState[] m_SaveSpriteButtons;
 
     float m_StartTime;
 

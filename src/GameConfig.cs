@@ -184,7 +184,7 @@ public class GameConfig : MonoBehaviour
         }
     }
 
-    public bool vCheckInitAdvertisement()
+    public bool bCheckInitAdvertisement()
     {
         return Advertisement.isInitialized;
     }
@@ -204,7 +204,7 @@ public class GameConfig : MonoBehaviour
         }
     }
 
-    public bool vIsReadyAdvertisement()
+    public bool bIsReadyAdvertisement()
     {
         return Advertisement.IsReady();
     }

@@ -198,7 +198,7 @@ public class GameControl : MonoBehaviour
 		m_CountTimeUp = 0f;
 		if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			if (!GameConfig.Instance.vCheckInitAdvertisement())
+			if (!GameConfig.Instance.bCheckInitAdvertisement())
 			{
 				GameConfig.Instance.vInitAdvertisement();
 			}
@@ -684,7 +684,7 @@ public class GameControl : MonoBehaviour
 				m_CountDisconnect+=Time.deltaTime;
 				// The ad is shown only once it is ready and m_SetShowAds is set. The flag is then
 				// cleared so the ad is requested just once.
-				if (GameConfig.Instance.vIsReadyAdvertisement() && m_SetShowAds)
+				if (GameConfig.Instance.bIsReadyAdvertisement() && m_SetShowAds)
 				{
 					GameConfig.Instance.vShowAdvertisement();
 					m_SetShowAds = false;
@@ -1254,7 +1254,7 @@ public class GameControl : MonoBehaviour
 	{
 		if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			if (!GameConfig.Instance.vCheckInitAdvertisement())
+			if (!GameConfig.Instance.bCheckInitAdvertisement())
 			{
 				GameConfig.Instance.vInitAdvertisement();
 			}

@@ -76,7 +76,7 @@ public class MainMenu : MonoBehaviour {
     m_PressNewScreen = false;
 
     m_SetDelayButton = 0.0f;
-    if ((Application.internetReachability != NetworkReachability.NotReachable) && (!GameConfig.Instance.vCheckInitAdvertisement()))
+    if ((Application.internetReachability != NetworkReachability.NotReachable) && (!GameConfig.Instance.bCheckInitAdvertisement()))
     {
 		    GameConfig.Instance.vInitAdvertisement();
 	  }

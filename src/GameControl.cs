@@ -280,7 +280,7 @@ public class GameControl : MonoBehaviour
 				vCheckAchievement();
 
 				StaticConstanc.s_PauseMode = false;
-				if (ObjectReal.m_EndObject)
+				if (ObjectReal.s_EndObject)
 				{
 					// Picks the select-th still-unused object, with select between 1 and
 					// SUM_OBJECT. Example: if items 0 and 3 are used and select is 3, the unused
@@ -325,7 +325,7 @@ public class GameControl : MonoBehaviour
 					{
 						select = m_NumObject;
 					}
-					ObjectReal.m_EndObject = false;
+					ObjectReal.s_EndObject = false;
 					if (StaticConstanc.s_CountAnswer == 0 || StaticConstanc.s_CountAnswer >= 5)
 					{
 						Destroy(currentObj);
@@ -472,7 +472,7 @@ public class GameControl : MonoBehaviour
 				break;
 			case TIMEUPMODE:
 				StaticConstanc.s_PauseMode = true;
-				ObjectReal.m_CanPress = false;
+				ObjectReal.s_CanPress = false;
 				//TimeUp
 				Color imageTime = m_TimeUp.GetComponent<Image>().color;
 				if (imageTime.a < 1)
@@ -551,7 +551,7 @@ public class GameControl : MonoBehaviour
 								image.color = imageBt;
 							}
 							m_State = FADEINADMODE;
-							ObjectReal.m_CanPress = false;
+							ObjectReal.s_CanPress = false;
 							m_Selection = BUTTON_AD;
 							m_Button[BUTTON_HOME].SetActive(false);
 						}
@@ -605,7 +605,7 @@ public class GameControl : MonoBehaviour
 					m_AllBtAd.SetActive(false);
 					m_Button[BUTTON_HOME].SetActive(true);
 					m_State = PLAYMODE;
-					ObjectReal.m_CanPress = true;
+					ObjectReal.s_CanPress = true;
 					m_Selection = BUTTON_HOME;
 				}
 				break;
@@ -1171,7 +1171,7 @@ public class GameControl : MonoBehaviour
 			m_Sfx[6].Play();
 			m_State = FADEOUTMODE;
 			m_FadeFG.SetActive(true);
-			ObjectReal.m_CanPress = false;
+			ObjectReal.s_CanPress = false;
 			m_PopUpQuit.SetActive(false);
 		}
 		else if (m_LastSelectFromQuit == BUTTON_RESTART)
@@ -1179,7 +1179,7 @@ public class GameControl : MonoBehaviour
 			m_Sfx[6].Play();
 			// A restart clears the run totals and then loads a random scene through STARTMODE.
 			m_State = STARTMODE;
-			ObjectReal.m_CanPress = true;
+			ObjectReal.s_CanPress = true;
 			StaticConstanc.s_Score = 0;
 			StaticConstanc.s_Puzzle = 1;
 			StaticConstanc.s_Bonus = 1;
@@ -1197,7 +1197,7 @@ public class GameControl : MonoBehaviour
 			m_PopUpQuit.SetActive(false);
 			m_State = FADEOUTMODE;
 			m_FadeFG.SetActive(true);
-			ObjectReal.m_CanPress = false;
+			ObjectReal.s_CanPress = false;
 			// Saves and posts the score, then fades out to the main menu.
 			BackMenuClick();
 		}
@@ -1215,7 +1215,7 @@ public class GameControl : MonoBehaviour
 	{
 		m_Sfx[6].Play();
 		m_State = PAUSEMODE;
-		ObjectReal.m_CanPress = false;
+		ObjectReal.s_CanPress = false;
 		m_Selection = BUTTON_RESUME;
 	}
 
@@ -1223,7 +1223,7 @@ public class GameControl : MonoBehaviour
 	{
 		m_Sfx[6].Play();
 		m_State = PLAYMODE;
-		ObjectReal.m_CanPress = true;
+		ObjectReal.s_CanPress = true;
 		m_Selection = BUTTON_HOME;
 		// The home button is made interactable again, since the pause menu left only its own
 		// buttons enabled.

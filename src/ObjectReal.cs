@@ -24,8 +24,8 @@ public class ObjectReal : MonoBehaviour {
 	private const int SPEED = 300;
 	private const int ADDANGLE = 90;
 	private const float MINLISEC = 60.0f;
-	public static bool m_EndObject;
-	public static bool m_CanPress;
+	public static bool s_EndObject;
+	public static bool s_CanPress;
 
 
 	private const float MAX_TIME_END = 160f;
@@ -107,12 +107,12 @@ public class ObjectReal : MonoBehaviour {
 		this.transform.rotation = m_Target;
 		m_Target = Quaternion.Euler(m_Rotate) * this.transform.rotation;
 		
-		m_CanPress = true;
+		s_CanPress = true;
 		m_Type = 2;
 		for(int i=0; i<6; i++)  {
 			m_PosAxis[i] = i;
 		}
-		m_EndObject = false;
+		s_EndObject = false;
 		m_State = STARTMODE;
 		StaticConstanc.s_PlayTransition = true;
 		m_CountEnd = 0;
@@ -134,7 +134,7 @@ public class ObjectReal : MonoBehaviour {
 		switch (m_State)
 		{
 		case PRESSMODE:
-			if (m_CanPress == true)
+			if (s_CanPress == true)
 				vInputMode();
 			break;
 			
@@ -359,7 +359,7 @@ public class ObjectReal : MonoBehaviour {
 	
 	void vAniMode()
 	{
-		if (m_EndObject)
+		if (s_EndObject)
 			return;
 		this.transform.rotation = Quaternion.RotateTowards(this.transform.rotation, m_Target, Time.deltaTime * SPEED);
 		
@@ -506,9 +506,9 @@ public class ObjectReal : MonoBehaviour {
 			}
 			shadowObject.transform.localScale = m_StartScale * ratio;
 			if (m_CountEnd <= 0f) {
-				// m_EndObject stops vAniMode and is the signal for the next puzzle; its handling
+				// s_EndObject stops vAniMode and is the signal for the next puzzle; its handling
 				// is outside this class.
-				m_EndObject = true;
+				s_EndObject = true;
 				m_State = STARTMODE;
 				StaticConstanc.s_PlayTransition = true;
 				m_CountEnd = 0f;
